@@ -1,0 +1,38 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class FallingPanel : MonoBehaviour
+{
+    private bool _isFalling;
+
+    private void Start()
+    {
+        _isFalling = false;
+    }
+
+    private void Update()
+    {
+    }
+
+    private void OnCollisionEnter(Collision collision)
+    {
+        if (collision.collider.tag == "Player" && !_isFalling)
+        {
+            _isFalling = true;
+            MeshRenderer component = GetComponent<MeshRenderer>();
+            component.material.DOColor(new Color(1f, 0f, 0f), 1.5f).OnComplete(ReadyToFall);
+            base.transform.DOShakePosition(1.5f, 0.1f, 15, 10f);
+            if (component.materials.Length > 1)
+            {
+                component.materials[1].DOColor(new Color(1f, 0f, 0f), 1.5f);
+            }
+        }
+    }
+
+    private void ReadyToFall()
+    {
+        base.gameObject.AddComponent<Rigidbody>();
+        base.gameObject.GetComponent<MeshCollider>().enabled = false;
+        Object.Destroy(base.gameObject, 1.5f);
+    }
+}
