@@ -36,11 +36,11 @@ public class BackgroundMoving : MonoBehaviour
     }
 
     /// <summary>
-    /// Jumps directly to the levels page by its ShopType value.
+    /// Jumps directly to the levels page by its menu part value.
     /// </summary>
     public void MoveToLevelSelect()
     {
-        GameController.controller.ActualMenuPosition = (int)ShopType.Levels;
+        GameController.controller.ActualMenuPosition = (int)GameController.ENUM_MENU_PART.LEVEL;
     }
 
     public void MoveRight()

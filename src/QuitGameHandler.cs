@@ -28,7 +28,7 @@ public class QuitGameHandler : MonoBehaviour
         {
             // On the main screen, Escape first closes settings; otherwise it opens the quit dialog
             // unless some overlay is showing.
-            if (GameController.controller.ActualMenuPosition == (int)GameController.MenuPosition.MenuScreen)
+            if (GameController.controller.ActualMenuPosition == (int)GameController.ENUM_MENU_PART.MAIN)
             {
                 if (settingsHandler.IsOpen)
                 {
@@ -51,15 +51,15 @@ public class QuitGameHandler : MonoBehaviour
             {
                 // Each sub-screen reuses its own button's click handler, so back behaves exactly
                 // like pressing that button.
-                if (GameController.controller.ActualMenuPosition == (int)GameController.MenuPosition.SkillsScreen)
+                if (GameController.controller.ActualMenuPosition == (int)GameController.ENUM_MENU_PART.SKILL)
                 {
                     ButtonSkills.GetComponent<Button>().onClick.Invoke();
                 }
-                if (GameController.controller.ActualMenuPosition == (int)GameController.MenuPosition.PlayerScreen)
+                if (GameController.controller.ActualMenuPosition == (int)GameController.ENUM_MENU_PART.PLAYER)
                 {
                     ButtonPlayer.GetComponent<Button>().onClick.Invoke();
                 }
-                if (GameController.controller.ActualMenuPosition == (int)GameController.MenuPosition.LevelsScreen)
+                if (GameController.controller.ActualMenuPosition == (int)GameController.ENUM_MENU_PART.LEVEL)
                 {
                     ButtonLevels.GetComponent<Button>().onClick.Invoke();
                 }

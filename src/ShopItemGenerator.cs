@@ -18,7 +18,7 @@ public class ShopItemGenerator : MonoBehaviour {
 
 	void Awake()
 	{
-
+		LoadItems();
 	}
 
 	public void LoadItems()

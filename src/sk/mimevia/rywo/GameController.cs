@@ -463,7 +463,7 @@ namespace sk.mimevia.rywo
             gameObject.GetComponent<MenuHandler>().IsOpen = true;
         }
 
-        public void Save(bool toCloud)
+        public void Save(bool toCloud = false)
         {
             PlayerData.UpdateTotalPlayingTime();
             BinaryFormatter binaryFormatter = new BinaryFormatter();

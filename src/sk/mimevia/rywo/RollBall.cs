@@ -154,7 +154,7 @@ namespace sk.mimevia.rywo
         /// </summary>
         private void LateUpdate()
         {
-            if(GameController.controller.GameStatus == Constants.Status.RUNNING) { 
+            if(GameController.controller.GameStatus == (int)GameController.ENUM_GAME_STATUS.PLAY) { 
                 var vector = transform.position - previousPosition;
                 vector = new Vector3(vector.z, 0f, -vector.x);
                 // Angle in degrees = distance / circumference * 360. Example: circ 3.14 and a move

@@ -143,7 +143,7 @@ namespace sk.mimevia.rywo.menu
                 GameController.controller.GetDialogBuy().transform.Find("BuyButtonLevel").gameObject.SetActive(true);
                 GameController.controller.GetDialogBuy().transform.Find("BuyButtonItem").gameObject.SetActive(false);
                 // The price tag shows this level's unlock price.
-                GameController.controller.GetDialogBuy().transform.Find("PriceTag").transform.Find("PriceText").GetComponent<Text>().text = levelData.PriceToUnlock.ToString();
+                GameController.controller.GetDialogBuy().transform.Find("PriceTag").transform.Find("PriceText").GetComponent<TextMeshProUGUI>().text = levelData.PriceToUnlock.ToString();
 
 
 				GameController.controller.GetBlur().GetComponent<MenuHandler>().IsOpen = true;

@@ -79,7 +79,7 @@ public class MenuHandler : MonoBehaviour
                 PlayController.controller.HideAdMobAdd();
                 PlayController.controller.ShowPauseMenuAd();
 
-                GameController.controller.GameStatus = GameStatus.PauseMenu;
+                GameController.controller.GameStatus = (int)GameController.ENUM_GAME_STATUS.PAUSE;
 
                 DG.Tweening.DOTween.PauseAll();
 
@@ -98,23 +98,23 @@ public class MenuHandler : MonoBehaviour
                 // and the status names that menu instead of Playing.
                 if (GameObject.Find("GUI/LevelStartPopup") != null && GameObject.Find("GUI/LevelStartPopup").GetComponent<MenuHandler>().IsOpen)
                 {
-                    GameController.controller.GameStatus = GameStatus.StartLevelMenu;
+                    GameController.controller.GameStatus = (int)GameController.ENUM_GAME_STATUS.INFO;
                     return;
                 }
 
                 if (GameObject.Find("GUI/LevelFinishedPopup") != null && GameObject.Find("GUI/LevelFinishedPopup").GetComponent<MenuHandler>().IsOpen)
                 {
-                    GameController.controller.GameStatus = GameStatus.StartLevelMenu;
+                    GameController.controller.GameStatus = (int)GameController.ENUM_GAME_STATUS.INFO;
                     return;
                 }
 
                 if (PlayController.controller.GetLevelFailedPopup().GetComponent<MenuHandler>().IsOpen)
                 {
-                    GameController.controller.GameStatus = GameStatus.LevelFailedMenu;
+                    GameController.controller.GameStatus = (int)GameController.ENUM_GAME_STATUS.DEATH;
                     return;
                 }
 
-                GameController.controller.GameStatus = GameStatus.Playing;
+                GameController.controller.GameStatus = (int)GameController.ENUM_GAME_STATUS.PLAY;
 
                 PlayController.controller.HideAdMobAdd();
                 PlayController.controller.ShowGameAd();
@@ -288,8 +288,8 @@ public class MenuHandler : MonoBehaviour
 
         // Both the static MenuPart and ActualMenuPosition are set before loading so the menu scene
         // opens on the main menu.
-        GameController.MenuPart = (int)MenuPart.MainMenu;
-        GameController.controller.ActualMenuPosition = (int)MenuPart.MainMenu;
+        GameController.MenuPart = (int)GameController.ENUM_MENU_PART.MAIN;
+        GameController.controller.ActualMenuPosition = (int)GameController.ENUM_MENU_PART.MAIN;
 
         SceneManager.LoadScene("scene_menu");
     }
@@ -299,12 +299,12 @@ public class MenuHandler : MonoBehaviour
         PlayController.controller.HideAdMobAdd();
         GameController.controller.Save();
 
-        GameController.controller.ActualMenuPosition = (int)MenuPart.Level_Menu;
+        GameController.controller.ActualMenuPosition = (int)GameController.ENUM_MENU_PART.LEVEL;
 
         SceneManager.LoadScene("scene_menu");
         // SceneManager.LoadScene finishes on the next frame, so MenuPart set after the call is
         // still in place when the menu scene starts.
-        GameController.MenuPart = (int)MenuPart.Level_Menu;
+        GameController.MenuPart = (int)GameController.ENUM_MENU_PART.LEVEL;
     }
 
     public void RestartLevel()

@@ -1,0 +1,9 @@
+namespace sk.mimevia.rywo
+{
+    public enum Scene
+    {
+        MainMenu = 1,
+        Game = 2,
+        Loading = 3
+    }
+}

@@ -1,0 +1,7 @@
+namespace sk.mimevia.rywo
+{
+    public enum TutorialTarget
+    {
+        Rotate = 4
+    }
+}
