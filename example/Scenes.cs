@@ -86,7 +86,7 @@ namespace Example
         {
             Add<GameController>(Make("GameController"));
             GameObject music = Make("Music");
-            Sound(music, "menu_music");
+            Sound(music, "menu_music").loop = true;
             Add<MenuMusic>(music);
             Add<MenuCubeRotation>(Make("MenuCube"));
             BackgroundMoving background = Add<BackgroundMoving>(Make("Background"));
@@ -106,7 +106,7 @@ namespace Example
             Button play = Button(main, "ButtonPlay", background.MoveToLevelSelect, () => hideMain(), () => levelBack.IsOpen = true, () => levelList.IsOpen = true);
             play.gameObject.AddComponent<ClickSound>().sound = new AudioClip { name = "click" };
             Label(play.gameObject, "Text", "Play", "Play");
-            Button options = Button(main, "ButtonOptions", () => settings.IsOpen = !settings.IsOpen);
+            Button options = Button(main, "ButtonOptions", () => settings.IsOpen = !settings.IsOpen, () => GameController.controller.Save(false));
             MenuHandler mainHandler = Add<MenuHandler>(main);
             Button(main, "ButtonFb", mainHandler.OpenFbPage);
             Button(main, "ButtonLike", mainHandler.OpenHomePage).gameObject.AddComponent<LikeButtonAnimation>();
@@ -194,11 +194,12 @@ namespace Example
             Add<GetGameVersion>(settings.transform.Find("VersionText").gameObject);
             Button(settings.gameObject, "ButtonResetSave", settings.DEVEL_ResetSave);
 
-            MenuHandler quit = Dialog(gui, "QuitGameDialog");
-            Button(quit.gameObject, "ButtonYes", quit.QuitGame);
-            Button(quit.gameObject, "ButtonNo", () => quit.gameObject.SetActive(false));
+            GameObject quit = Make("QuitGameDialog", gui);
+            Button(quit, "ButtonYes", Add<MenuHandler>(quit).QuitGame);
+            Button(quit, "ButtonNo", () => quit.SetActive(false));
+            quit.SetActive(false);
             QuitGameHandler back = Add<QuitGameHandler>(Make("QuitGameHandler", gui));
-            back.QuitGameDialog = quit.gameObject;
+            back.QuitGameDialog = quit;
             back.SettingsDialog = settings.gameObject;
             back.Blur = blur.gameObject;
             back.ButtonSettings = options.gameObject;
@@ -265,7 +266,9 @@ namespace Example
 
             UnityEngine.SceneManagement.SceneManager.sceneLoaded = (scene, mode) =>
             {
-                if (scene.name == "scene_menu") language.items = ShopItemGenerator.items.Values.ToArray();
+                if (scene.name != "scene_menu") return;
+                language.items = ShopItemGenerator.items.Values.ToArray();
+                foreach (var pair in ShopItemGenerator.items) pair.Value.name = "Ball" + pair.Key;
             };
         }
 
@@ -325,6 +328,7 @@ namespace Example
             play.levelStartupPopup = start.gameObject;
             Label(start.gameObject, "Text_Body");
             Button(start.gameObject, "ButtonStart", () => start.IsOpen = false, () => pause.IsOpenPauseMenu = false);
+            start.IsOpen = true;
 
             MenuHandler finished = Dialog(gui, "LevelFinishedPopup");
             GameObject bonus = Make("BonusCoinsSection", finished.gameObject);

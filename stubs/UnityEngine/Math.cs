@@ -79,17 +79,22 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
-        // Read back from the rotation matrix; at +-90 degrees of x, z is taken as 0.
+        // Read back from the rotation matrix; at x = +-90 degrees (gimbal lock) z is taken as 0.
         public Vector3 eulerAngles
         {
             get
             {
                 double r02 = 2 * (x * z + w * y), r22 = 1 - 2 * (x * x + y * y), r12 = 2 * (y * z - w * x);
                 double r10 = 2 * (x * y + w * z), r11 = 1 - 2 * (x * x + z * z), r00 = 1 - 2 * (y * y + z * z), r20 = 2 * (x * z - w * y);
-                double ax = Math.Asin(Math.Max(-1.0, Math.Min(1.0, -r12))), ay, az;
-                if (Math.Abs(r12) < 0.9999999) { ay = Math.Atan2(r02, r22); az = Math.Atan2(r10, r11); }
-                else { ay = Math.Atan2(-r20, r00); az = 0; }
-                Func<double, float> deg = a => { float d = (float)(a * Mathf.Rad2Deg) % 360f; return d < 0f ? d + 360f : d; };
+                double cosX = Math.Sqrt(r10 * r10 + r11 * r11), ax = Math.Atan2(-r12, cosX);
+                bool locked = cosX < 1e-4;
+                double ay = locked ? Math.Atan2(-r20, r00) : Math.Atan2(r02, r22), az = locked ? 0 : Math.Atan2(r10, r11);
+                Func<double, float> deg = a =>
+                {
+                    float d = (float)(a * Mathf.Rad2Deg) % 360f;
+                    if (d < 0f) d += 360f;
+                    return d >= 360f ? 0f : d + 0f;
+                };
                 return new Vector3(deg(ax), deg(ay), deg(az));
             }
         }

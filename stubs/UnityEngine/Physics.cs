@@ -110,10 +110,11 @@ namespace UnityEngine
             return go.activeInHierarchy && c != null && c.enabled;
         }
 
-        // Both objects need an enabled collider on an active object, as in Unity; a pair already touching is ignored.
+        // Both objects need an enabled collider on an active object, as in Unity; each touch is a new meeting.
         public static void Touch(GameObject a, GameObject b)
         {
-            if (a == null || b == null || !Solid(a) || !Solid(b) || contacts.Exists(c => Pair(c, a, b))) return;
+            if (a == null || b == null || !Solid(a) || !Solid(b)) return;
+            contacts.RemoveAll(c => Pair(c, a, b) || Pair(c, b, a));
             Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
             bool trigger = ca.isTrigger || cb.isTrigger;
             contacts.Add(new Contact { self = a, other = b, trigger = trigger, floorY = a.transform.position.y });
