@@ -116,7 +116,10 @@ namespace Example
             if (go.GetComponent<Image>() != null) state += go.GetComponent<Image>().enabled ? ", shown" : ", hidden";
             if (go.GetComponent<SpriteRenderer>() != null) state += ", sprite " + go.GetComponent<SpriteRenderer>().sprite;
             if (go.GetComponent<MeshRenderer>() != null) state += ", color " + go.GetComponent<MeshRenderer>().material.color;
-            if (go.GetComponent<Rigidbody>() != null || go.GetComponent<Collider>() != null) state += ", at " + go.transform.position;
+            if (go.transform.root.name != "GUI")
+            {
+                state += ", at " + go.transform.position + ", turned " + go.transform.eulerAngles + ", scale " + go.transform.localScale;
+            }
             Host.Print("[show] " + path + ": " + state);
         }
     }

@@ -49,8 +49,9 @@ public class MenuTests
         Assert.Equal(0, Load(missed).DailyBonusChain);
         string seventh = WithSave(d => { d.LastTimePlayed = DateTime.Now.Date.AddDays(-1); d.DailyBonusChain = 6; });
         Assert.Contains("You received 700 coins!", Shown(Run(seventh, "wait 0.5\nshow GUI/DailyBonus/Recieved\nclick GUI/DailyBonus/ButtonCollect\n"), "GUI/DailyBonus/Recieved"));
-        Assert.Equal(0, Load(seventh).DailyBonusChain);
         Assert.Equal(800, Load(seventh).Coins);
+        string eighth = WithSave(d => { d.LastTimePlayed = DateTime.Now.Date.AddDays(-1); d.DailyBonusChain = 7; });
+        Assert.Contains("You received 50 coins!", Shown(Run(eighth, "wait 0.5\nshow GUI/DailyBonus/Recieved\n"), "GUI/DailyBonus/Recieved"));
     }
 
     [Fact]

@@ -21,7 +21,11 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args)
         {
             calls.Add(new KeyValuePair<string, object[]>(methodName, args));
-            if (methodName == "startActivity") Host.Print("[android] startActivity " + DescribeIntent(args.OfType<AndroidJavaObject>().FirstOrDefault()));
+            if (methodName != "startActivity") return;
+            Host.Print("[android] startActivity " + DescribeIntent(args.OfType<AndroidJavaObject>().FirstOrDefault()));
+            // The started activity takes the screen; the player then comes back to the game.
+            Host.Focus(false);
+            Host.Focus(true);
         }
 
         public T Call<T>(string methodName, params object[] args)

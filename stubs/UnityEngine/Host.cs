@@ -106,6 +106,12 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Scripts()) if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Send(mb, message, null);
         }
 
+        // The app loses or regains the screen, as when another app's window comes and goes.
+        internal static void Focus(bool focus)
+        {
+            foreach (MonoBehaviour mb in Scripts()) Send(mb, "OnApplicationFocus", focus);
+        }
+
         internal static void Register(GameObject go)
         {
             objects.Add(go);

@@ -88,14 +88,16 @@ namespace UnityEngine
                 Vector3 v = rb.velocity + force / rb.mass * dt + impulse / rb.mass;
                 if (rb.useGravity) v.y -= 9.81f * dt;
                 Vector3 pos = rb.transform.position + v * dt;
-                float? floor = null;
+                Contact under = null;
                 foreach (Contact c in contacts)
                 {
-                    if (ReferenceEquals(c.self, rb.gameObject) && !c.trigger && Solid(c.self) && Solid(c.other) && (floor == null || c.floorY > floor)) floor = c.floorY;
+                    if (ReferenceEquals(c.self, rb.gameObject) && !c.trigger && Solid(c.self) && Solid(c.other) && (under == null || c.floorY > under.floorY)) under = c;
                 }
-                if (floor.HasValue && pos.y < floor.Value)
+                if (under != null && pos.y < under.floorY)
                 {
-                    pos.y = floor.Value;
+                    // Coming back down onto what it stands on is a new collision, as a landing is in Unity.
+                    if (rb.transform.position.y > under.floorY) Collide(under.self, under.other);
+                    pos.y = under.floorY;
                     if (v.y < 0f) v.y = 0f;
                 }
                 rb.velocity = v;
@@ -124,11 +126,13 @@ namespace UnityEngine
                 a.SendToScripts("OnTriggerEnter", cb);
                 b.SendToScripts("OnTriggerEnter", ca);
             }
-            else
-            {
-                a.SendToScripts("OnCollisionEnter", new Collision(cb));
-                b.SendToScripts("OnCollisionEnter", new Collision(ca));
-            }
+            else Collide(a, b);
+        }
+
+        private static void Collide(GameObject a, GameObject b)
+        {
+            a.SendToScripts("OnCollisionEnter", new Collision(b.GetComponent<Collider>()));
+            b.SendToScripts("OnCollisionEnter", new Collision(a.GetComponent<Collider>()));
         }
 
         private static bool Pair(Contact c, GameObject self, GameObject other) { return ReferenceEquals(c.self, self) && ReferenceEquals(c.other, other); }

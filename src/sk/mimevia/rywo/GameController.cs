@@ -782,6 +782,11 @@ namespace sk.mimevia.rywo
             {
                 if (timeSpan.Days == 1)
                 {
+                    if (PlayerData.DailyBonusChain == 7)
+                    {
+                        Debug.Log("Chain Reset 7");
+                        PlayerData.DailyBonusChain = 0;
+                    }
                     PlayerData.DailyBonusChain++;
                     for (int i = 1; i < 8; i++)
                     {
@@ -796,11 +801,6 @@ namespace sk.mimevia.rywo
                 if (timeSpan.Days > 1)
                 {
                     Debug.Log("Chain Reset");
-                    PlayerData.DailyBonusChain = 0;
-                }
-                if (PlayerData.DailyBonusChain == 7)
-                {
-                    Debug.Log("Chain Reset 7");
                     PlayerData.DailyBonusChain = 0;
                 }
             }
