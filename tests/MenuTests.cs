@@ -133,7 +133,8 @@ public class MenuTests
     public void BallShopSelectsBuysAndAsksForCoins()
     {
         string output = Run(NewDir(), "click GUI/MainMenu/ButtonPlayer\nclick GUI/PlayerScreen/List/Ball1\nshow GUI/PlayerScreen/InfoText\n" +
-            "click GUI/PlayerScreen/List/Ball2\nshow GUI/BuyDialog/PriceTag/PriceText\nclick GUI/BuyDialog/BuyButtonItem\nshow GUI/BuyDialog_Coins\n");
+            "click GUI/PlayerScreen/List/Ball2\nshow GUI/BuyDialog/PriceTag/PriceText\nclick GUI/BuyDialog/BuyButtonItem\nshow GUI/BuyDialog_Coins\nshow GUI/PlayerScreen/List/Ball9/BallName\n");
+        Assert.Contains("\"Bowling ball\"", Shown(output, "GUI/PlayerScreen/List/Ball9/BallName"));
         Assert.Contains("Blue ball - Free ball", Shown(output, "GUI/PlayerScreen/InfoText"));
         Assert.Contains("\"500\"", Shown(output, "GUI/BuyDialog/PriceTag/PriceText"));
         Assert.StartsWith("active, open", Shown(output, "GUI/BuyDialog_Coins"));

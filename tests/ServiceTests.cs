@@ -34,9 +34,11 @@ public class ServiceTests
         Host.Output = output.WriteLine;
         StoreStandIn.PayPurchasesForTest();
         Example.Program.Boot();
-        foreach (string command in (OpenCoinShop + "click " + CoinItems + "Item_100000/ButtonBuy\nshow GUI/CoinText\n" + StartLevel1).Split('\n')) Example.Program.Do(command);
+        foreach (string command in (OpenCoinShop + "click " + CoinItems + "Item_100000/ButtonBuy\nshow GUI/CoinText\n" + StartLevel1 +
+            "click GUI/PauseButton\nclick GUI/PauseMenu/ButtonMenu\nwait 1\nshow GUI/SettingsDialog/VersionText").Split('\n')) Example.Program.Do(command);
         Assert.Contains("\"100100\"", Shown(output.ToString(), "GUI/CoinText"));
         Assert.DoesNotContain("[ad] banner", output.ToString());
+        Assert.Contains("\"v1.0.2, No Ads\"", Shown(output.ToString(), "GUI/SettingsDialog/VersionText"));
         Assert.Equal(new[] { "coins_big" }, Load(dir).PurchasedProducts);
     }
 
