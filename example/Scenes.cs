@@ -315,7 +315,7 @@ namespace Example
             Add<ParticleSystem>(Make("PsWin", gui));
             Add<ParticleSystem>(Make("PsLose", gui));
             Image(gui, "Joystick");
-            Button(gui, "Button");
+            Button(gui, "Button", () => CnControls.CnInputManager.PressButton("Jump"));
 
             MenuHandler pause = Dialog(gui, "PauseMenu");
             Button(gui, "PauseButton", () => pause.IsOpenPauseMenu = true);

@@ -24,13 +24,19 @@ public class LevelTests
     {
         string output = Run(NewDir(), "click GUI/MainMenu/ButtonPlay\nclick GUI/LevelSelect/LevelScrollContainer/LevelIcon_01\nwait 1\ntilt 1 0\nwait 0.5\nshow Ball\n" +
             "click GUI/LevelStartPopup/ButtonStart\ntap\nwait 0.3\nshow Ball\nwait 2\nshow Ball\ntap\nwait 0.3\nshow Ball\n" +
-            "click GUI/PauseButton\nshow Ball\nwait 1\nshow Ball\n");
+            "click GUI/PauseButton\nshow Ball\nwait 1\nshow Ball\nclick GUI/PauseMenu/ButtonContinue\nwait 5\nshow Ball\nwait 1\nshow Ball\n");
         Assert.Contains("at (0.00, 1.00, 0.00)", Shown(output, "Ball", 0));
         Assert.Contains(", 3.08, 0.00)", Shown(output, "Ball", 1));
         Assert.Contains(", 1.00, 0.00)", Shown(output, "Ball", 2));
         Assert.Contains(", 3.08, 0.00)", Shown(output, "Ball", 3));
         Assert.Equal(Shown(output, "Ball", 4), Shown(output, "Ball", 5));
         Assert.DoesNotContain("at (0.00,", Shown(output, "Ball", 5));
+        Assert.InRange(X(Shown(output, "Ball", 7)) - X(Shown(output, "Ball", 6)), 20f, 25.5f);
+    }
+
+    private static float X(string shown)
+    {
+        return float.Parse(shown.Split("at (")[1].Split(',')[0], System.Globalization.CultureInfo.InvariantCulture);
     }
 
     [Fact]
@@ -61,7 +67,8 @@ public class LevelTests
     [Fact]
     public void DeathCostsALifeAndReturnsToTheCheckpoint()
     {
-        string output = Run(NewDir(), StartLevel1 + "touch Level/Checkpoint\ntouch Level/DeathZone\nshow GUI/LivesText\nshow Ball\nshow GUI/LevelStartPopup\n");
+        string output = Run(NewDir(), StartLevel1 + "touch Level/Checkpoint\ntouch Level/DeathZone\nshow GUI/LivesText\nshow Ball\nshow GUI/LevelStartPopup\ntouch Level/DeathZone\nshow GUI/LevelFailedPopup\n");
+        Assert.StartsWith("inactive", Shown(output, "GUI/LevelFailedPopup"));
         Assert.Contains("\"0\"", Shown(output, "GUI/LivesText"));
         Assert.Contains("at (0.00, 1.00, 25.00)", Shown(output, "Ball"));
         Assert.StartsWith("active, open", Shown(output, "GUI/LevelStartPopup"));

@@ -101,12 +101,13 @@ public class MenuTests
     {
         string dir = NewDir();
         string output = Run(dir, "click GUI/MainMenu/ButtonOptions\nclick GUI/SettingsDialog/ToggleMusic\nclick GUI/SettingsDialog/ToggleSound\nclick GUI/SettingsDialog/ToggleJoystick\n" +
-            "show GUI/SettingsDialog/ToggleSound\nclick GUI/MainMenu/ButtonOptions\n" + StartLevel1 + "show GUI/Joystick\nshow GUI/LevelStartPopup/Text_Body\nstick 1 0\nwait 0.5\ntouch Level/CoinSmall\nshow Ball\n");
+            "show GUI/SettingsDialog/ToggleSound\nclick GUI/MainMenu/ButtonOptions\n" + StartLevel1 + "show GUI/Joystick\nshow GUI/LevelStartPopup/Text_Body\nstick 1 0\nwait 0.5\ntouch Level/CoinSmall\nshow Ball\nclick GUI/Button\nwait 0.3\nshow Ball\n");
         Assert.Equal("active, interactable, off", Shown(output, "GUI/SettingsDialog/ToggleSound"));
         Assert.StartsWith("active", Shown(output, "GUI/Joystick"));
         Assert.Contains("joystick on the screen", Shown(output, "GUI/LevelStartPopup/Text_Body"));
         Assert.DoesNotContain("[sound] coin", output);
-        Assert.DoesNotContain("at (0.00,", Shown(output, "Ball"));
+        Assert.DoesNotContain("at (0.00,", Shown(output, "Ball", 0));
+        Assert.Contains(", 3.08, 0.00)", Shown(output, "Ball", 1));
         Assert.DoesNotContain("[sound] menu_music", Run(dir));
         Assert.True(Load(dir).UseJoystick);
     }

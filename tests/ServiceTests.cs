@@ -78,12 +78,13 @@ public class ServiceTests
     [Fact]
     public void CloudSaveIsMergedIntoAnotherSaveFolderAtLaunch()
     {
-        string first = WithSave(d => { d.Coins = 1000; d.ConnectedToGooglePlay = true; });
+        string first = WithSave(d => { d.Coins = 1000; d.ConnectedToGooglePlay = true; d.PurchasedJumpLevel = 2; });
         Run(first, "click GUI/MainMenu/ButtonPlayer\nclick GUI/PlayerScreen/List/Ball2\nclick GUI/BuyDialog/BuyButtonItem\n");
         string second = WithSave(d => d.ConnectedToGooglePlay = true);
         Assert.DoesNotContain(2, Load(second).PurchasedItems);
         Run(second, "", Path.Combine(first, "cloud"));
         Assert.Contains(2, Load(second).PurchasedItems);
+        Assert.Equal(2, Load(second).PurchasedJumpLevel);
         Assert.Equal(100, Load(second).Coins);
     }
 }

@@ -84,6 +84,7 @@ namespace UnityEngine
             Run("LateUpdate");
             foreach (Routine r in routines.ToList()) if (r.wait is WaitForEndOfFrame && Ready(r)) Step(r);
             Input.EndFrame();
+            CnControls.CnInputManager.EndFrame();
             foreach (Object o in pendingDestroys.ToList()) DestroyNow(o);
             pendingDestroys.Clear();
             var loads = pendingLoads.ToList();

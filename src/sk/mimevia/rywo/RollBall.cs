@@ -83,8 +83,11 @@ namespace sk.mimevia.rywo
             jumpTime -= Time.deltaTime;
             if (jumpTime < 0) jumpTime = 0;
 
-            // In joystick mode this method never sets _jump, so no jump request comes from here.
+            // In joystick mode the on-screen fire button asks for the jump.
             if (GameController.controller.PlayerData.UseJoystick) {
+                if (CnInputManager.GetButtonDown("Jump")) {
+                    _jump = true;
+                }
                 tilt.x = CnInputManager.GetAxis("Horizontal");
                 tilt.z = CnInputManager.GetAxis("Vertical");
             }
