@@ -264,6 +264,8 @@ namespace Example
             Button(rating.gameObject, "ButtonRate", rate.RateAppOnMarket, () => Close(rating));
             Button(rating.gameObject, "ButtonLater", () => Close(rating));
 
+            // Once the shop has made its balls: the language switch refreshes them, and each gets its id in its
+            // name so that a command can reach it.
             UnityEngine.SceneManagement.SceneManager.sceneLoaded = (scene, mode) =>
             {
                 if (scene.name != "scene_menu") return;
