@@ -208,7 +208,7 @@ namespace UnityEngine
                 try { moved = top.MoveNext(); }
                 catch (Exception e) { Print("[exception] " + e.GetType().Name + ": " + e.Message + " in coroutine of " + r.owner.GetType().Name); moved = false; r.stack.Clear(); break; }
                 if (!moved) { r.stack.Pop(); continue; }
-                if (top.Current is IEnumerator inner) { r.stack.Push(inner); continue; }
+                if (top.Current is IEnumerator inner && !(inner is CustomYieldInstruction)) { r.stack.Push(inner); continue; }
                 r.wait = top.Current;
                 r.frame = frameCount;
                 if (r.wait is WaitForSeconds s) r.resumeAt = Time.time + s.seconds;
