@@ -39,12 +39,6 @@ namespace UnityEngine
             go.transform.root.gameObject.sceneState = Host.keptScene;
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            GameObject go = original as GameObject ?? ((Component)(Object)original).gameObject;
-            return Instantiate(original, go.transform.position, go.transform.rotation);
-        }
-
         // Copies the object with its children and components; references inside the copied tree point at the copies.
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
@@ -130,13 +124,9 @@ namespace UnityEngine
             if (!was && activeInHierarchy) Host.Activated(this);
         }
 
-        public bool CompareTag(string other) { return tag == other; }
-
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-
-        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -211,11 +201,7 @@ namespace UnityEngine
 
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
-        public bool CompareTag(string other) { return owner.tag == other; }
-
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
     }
@@ -244,11 +230,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 
-        public void StopAllCoroutines() { Host.routines.RemoveAll(r => r.owner == this); }
-
         public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Timed(this, methodName, Time.time + time)); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public enum Space { World, Self }

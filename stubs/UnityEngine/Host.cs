@@ -230,23 +230,23 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is Component c)
             {
-                if (c is MonoBehaviour mb && mb.awoken) { if (mb.isActiveAndEnabled) Send(mb, "OnDisable", null); Send(mb, "OnDestroy", null); }
+                Ended(c);
                 c.gameObject.components.Remove(c);
-                c.destroyed = true;
-                routines.RemoveAll(r => r.owner == c);
                 return;
             }
             var go = (GameObject)obj;
             foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-            foreach (Component comp in go.components.ToList())
-            {
-                if (comp is MonoBehaviour mb && mb.awoken) { if (mb.isActiveAndEnabled) Send(mb, "OnDisable", null); Send(mb, "OnDestroy", null); }
-                comp.destroyed = true;
-                routines.RemoveAll(r => r.owner == comp);
-            }
+            foreach (Component comp in go.components.ToList()) Ended(comp);
             go.transform.parentTransform?.children.Remove(go.transform);
             go.destroyed = true;
             objects.Remove(go);
+        }
+
+        private static void Ended(Component c)
+        {
+            if (c is MonoBehaviour mb && mb.awoken) { if (mb.isActiveAndEnabled) Send(mb, "OnDisable", null); Send(mb, "OnDestroy", null); }
+            c.destroyed = true;
+            routines.RemoveAll(r => r.owner == c);
         }
 
         internal static void QueueLoad(int index, LoadSceneMode mode) { pendingLoads.Add(new KeyValuePair<int, LoadSceneMode>(index, mode)); }
@@ -327,7 +327,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public enum KeyCode { None, Backspace, Return, Escape, Space, Menu }
+    public enum KeyCode { None, Escape, Space }
 
     // The host presses keys and taps for one frame and sets the device's tilt.
     public static class Input
@@ -355,7 +355,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get { return 1920; } }
-        public static int height { get { return 1080; } }
         public static ScreenOrientation orientation { get; set; }
         public static bool autorotateToLandscapeLeft { get; set; }
         public static bool autorotateToLandscapeRight { get; set; }
