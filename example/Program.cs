@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using CnControls;
+using sk.mimevia.rywo.menu;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -86,6 +87,11 @@ namespace Example
         {
             GameObject go = GameObject.Find(path);
             Selectable target = go == null ? null : go.GetComponent<Selectable>();
+            // A closed dialog is animated away and deactivated in Unity: nothing inside it can be pressed.
+            for (Transform t = go == null ? null : go.transform.parent; t != null; t = t.parent)
+            {
+                if (t.GetComponent<MenuHandler>() != null && t.GetComponent<Animator>() != null && !t.GetComponent<Animator>().GetBool("isOpen")) target = null;
+            }
             if (target == null || !target.interactable || !target.enabled) Host.Print("[host] cannot click " + path);
             else if (target is Toggle toggle) toggle.isOn = !toggle.isOn;
             else ((Button)target).onClick.Invoke();

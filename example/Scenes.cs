@@ -104,9 +104,9 @@ namespace Example
             Action showMain = () => { foreach (GameObject b in mainButtons) b.SetActive(true); };
             Action hideMain = () => { foreach (GameObject b in mainButtons) b.SetActive(false); };
             Button play = Button(main, "ButtonPlay", background.MoveToLevelSelect, () => hideMain(), () => levelBack.IsOpen = true, () => levelList.IsOpen = true);
-            play.gameObject.AddComponent<ClickSound>().sound = new AudioClip { name = "click" };
             Label(play.gameObject, "Text", "Play", "Play");
             Button options = Button(main, "ButtonOptions", () => settings.IsOpen = !settings.IsOpen, () => GameController.controller.Save(false));
+            options.gameObject.AddComponent<ClickSound>().sound = new AudioClip { name = "click" };
             MenuHandler mainHandler = Add<MenuHandler>(main);
             Button(main, "ButtonFb", mainHandler.OpenFbPage);
             Button(main, "ButtonLike", mainHandler.OpenHomePage).gameObject.AddComponent<LikeButtonAnimation>();
@@ -185,6 +185,7 @@ namespace Example
             GooglePlayConnectButton label = Add<GooglePlayConnectButton>(connect);
             label.ButtonText = Label(connect, "Text").gameObject;
             Add<Button>(connect).onClick.AddListener(Add<MenuHandler>(connect).ConnectToPlayButtonClick);
+            foreach (LevelLoader icon in levelList.GetComponentsInChildren<LevelLoader>(true)) connect.GetComponent<Button>().onClick.AddListener(icon.RefreshLevelIcon);
             options.onClick.AddListener(label.SetGooglePlayButtonLabel);
             LanguageSwitch language = Add<LanguageSwitch>(Make("Language", settings.gameObject));
             language.itemsScrollBar = scrollbar;
@@ -192,7 +193,7 @@ namespace Example
             Button(language.gameObject, "ButtonSlovak", () => language.SwitchLanguage("Slovak"));
             Add<Text>(Make("VersionText", settings.gameObject));
             Add<GetGameVersion>(settings.transform.Find("VersionText").gameObject);
-            Button(settings.gameObject, "ButtonResetSave", settings.DEVEL_ResetSave);
+            Button(settings.gameObject, "ButtonResetSave", settings.DEVEL_ResetSave, player.GetComponent<ShopItemUpdater>().RefreshIcons);
 
             GameObject quit = Make("QuitGameDialog", gui);
             Button(quit, "ButtonYes", Add<MenuHandler>(quit).QuitGame);
@@ -264,12 +265,10 @@ namespace Example
             Button(rating.gameObject, "ButtonRate", rate.RateAppOnMarket, () => Close(rating));
             Button(rating.gameObject, "ButtonLater", () => Close(rating));
 
-            // Once the shop has made its balls: the language switch refreshes them, and each gets its id in its
-            // name so that a command can reach it.
+            // Once the shop has made its balls, each gets its id in its name so that a command can reach it.
             UnityEngine.SceneManagement.SceneManager.sceneLoaded = (scene, mode) =>
             {
                 if (scene.name != "scene_menu") return;
-                language.items = ShopItemGenerator.items.Values.ToArray();
                 foreach (var pair in ShopItemGenerator.items) pair.Value.name = "Ball" + pair.Key;
             };
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public class LanguageSwitch : MonoBehaviour
@@ -8,7 +9,7 @@ public class LanguageSwitch : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-
+        items = ShopItemGenerator.items.Values.ToArray();
     }
 
     // Update is called once per frame

@@ -136,12 +136,22 @@ public class LevelTests
     {
         string output = Run(NewDir(), StartLevel1 + "touch Level/Finish\nclick GUI/LevelFinishedPopup/ButtonNext\nwait 1\nshow Background/BG\nshow GUI/LevelStartPopup\n" +
             "click GUI/LevelStartPopup/ButtonStart\ntouch Level/Finish\nclick GUI/LevelFinishedPopup/ButtonRestart\nwait 1\nshow Background/BG\n" +
-            "click GUI/PauseButton\nclick GUI/PauseMenu/ButtonMenu\nwait 1\nshow GUI/MainMenu/ButtonPlay\nshow GUI/LevelSelect/LevelScrollContainer/LevelIcon_02/Star\n");
+            "click GUI/LevelStartPopup/ButtonStart\nclick GUI/PauseButton\nclick GUI/PauseMenu/ButtonMenu\nwait 1\nshow GUI/MainMenu/ButtonPlay\nshow GUI/LevelSelect/LevelScrollContainer/LevelIcon_02/Star\n");
         Assert.Contains("sprite bg5", Shown(output, "Background/BG", 0));
         Assert.Contains("sprite bg5", Shown(output, "Background/BG", 1));
         Assert.StartsWith("active, open", Shown(output, "GUI/LevelStartPopup"));
         Assert.StartsWith("active", Shown(output, "GUI/MainMenu/ButtonPlay"));
         Assert.EndsWith("shown", Shown(output, "GUI/LevelSelect/LevelScrollContainer/LevelIcon_02/Star"));
+    }
+
+    [Fact]
+    public void NextAfterTheLastLevelLogsTheMissingSceneAndTheGameGoesOn()
+    {
+        string dir = WithSave(d => d.PassedLevels = new System.Collections.Generic.List<int>(System.Linq.Enumerable.Range(0, 23)));
+        string output = Run(dir, "click GUI/MainMenu/ButtonPlay\nclick GUI/LevelSelect/LevelScrollContainer/LevelIcon_24\nwait 1\nclick GUI/LevelStartPopup/ButtonStart\n" +
+            "touch Level/Finish\nclick GUI/LevelFinishedPopup/ButtonNext\nwait 1\nshow GUI\n", exceptionsExpected: true);
+        Assert.Contains("[error] Scene with build index 28 couldn't be loaded", output);
+        Assert.Equal("active", Shown(output, "GUI"));
     }
 
     [Fact]

@@ -32,8 +32,9 @@ public class MenuTests
     public void DailyBonusGrowsWithTheChainAndIsCollected()
     {
         string dir = WithSave(d => { d.LastTimePlayed = DateTime.Now.Date.AddDays(-1); d.DailyBonusChain = 1; });
-        string output = Run(dir, "wait 0.5\nshow GUI/DailyBonus\nshow GUI/DailyBonus/Days/Day2\nshow GUI/DailyBonus/Recieved\nshow GUI/DailyBonus/Days/Day7/DayText\nclick GUI/DailyBonus/ButtonCollect\nshow GUI/CoinText\n");
+        string output = Run(dir, "wait 0.5\nshow GUI/DailyBonus\nshow GUI/DailyBonus/Days/Day2\nshow GUI/DailyBonus/Recieved\nshow GUI/DailyBonus/Days/Day7/DayText\nclick GUI/DailyBonus/ButtonCollect\nclick GUI/DailyBonus/ButtonCollect\nshow GUI/CoinText\n");
         Assert.StartsWith("active, open", Shown(output, "GUI/DailyBonus"));
+        Assert.Contains("[host] cannot click GUI/DailyBonus/ButtonCollect", output);
         Assert.EndsWith("shown", Shown(output, "GUI/DailyBonus/Days/Day2"));
         Assert.Contains("You received 200 coins!", Shown(output, "GUI/DailyBonus/Recieved"));
         Assert.Contains("\"Day 7\"", Shown(output, "GUI/DailyBonus/Days/Day7/DayText"));
@@ -45,7 +46,7 @@ public class MenuTests
     public void DailyBonusChainResetsAfterAMissedDayAndAfterTheSeventh()
     {
         string missed = WithSave(d => { d.LastTimePlayed = DateTime.Now.Date.AddDays(-2); d.DailyBonusChain = 3; });
-        Assert.EndsWith("closed", Shown(Run(missed, "wait 0.5\nshow GUI/DailyBonus\nclick GUI/MainMenu/ButtonOptions\n"), "GUI/DailyBonus"));
+        Assert.EndsWith("closed", Shown(Run(missed, "wait 0.5\nshow GUI/DailyBonus\n"), "GUI/DailyBonus"));
         Assert.Equal(0, Load(missed).DailyBonusChain);
         string seventh = WithSave(d => { d.LastTimePlayed = DateTime.Now.Date.AddDays(-1); d.DailyBonusChain = 6; });
         Assert.Contains("You received 700 coins!", Shown(Run(seventh, "wait 0.5\nshow GUI/DailyBonus/Recieved\nclick GUI/DailyBonus/ButtonCollect\n"), "GUI/DailyBonus/Recieved"));
@@ -106,6 +107,7 @@ public class MenuTests
         Assert.StartsWith("active", Shown(output, "GUI/Joystick"));
         Assert.Contains("joystick on the screen", Shown(output, "GUI/LevelStartPopup/Text_Body"));
         Assert.DoesNotContain("[sound] coin", output);
+        Assert.Single(output.Split('\n'), l => l == "[sound] click");
         Assert.DoesNotContain("at (0.00,", Shown(output, "Ball", 0));
         Assert.Contains(", 3.08, 0.00)", Shown(output, "Ball", 1));
         Assert.DoesNotContain("[sound] menu_music", Run(dir));
@@ -115,11 +117,13 @@ public class MenuTests
     [Fact]
     public void LanguageSwitchTranslatesLabelsAndBallTexts()
     {
-        string output = Run(NewDir(), "click GUI/MainMenu/ButtonOptions\nclick GUI/SettingsDialog/Language/ButtonSlovak\nshow GUI/MainMenu/ButtonPlay/Text\nshow GUI/PlayerScreen/InfoText\n" +
-            "click GUI/SettingsDialog/Language/ButtonEnglish\nshow GUI/SettingsDialog/Title\n");
+        string output = Run(NewDir(), "click GUI/MainMenu/ButtonOptions\nclick GUI/SettingsDialog/Language/ButtonSlovak\nshow GUI/MainMenu/ButtonPlay/Text\nshow GUI/PlayerScreen/InfoText\nshow GUI/PlayerScreen/List/Ball0/BallName\n" +
+            "click GUI/SettingsDialog/Language/ButtonEnglish\nshow GUI/SettingsDialog/Title\nshow GUI/PlayerScreen/List/Ball0/BallName\n");
         Assert.Contains("\"Hrať\"", Shown(output, "GUI/MainMenu/ButtonPlay/Text"));
         Assert.Contains("Zelená guľa", Shown(output, "GUI/PlayerScreen/InfoText"));
         Assert.Contains("\"Settings\"", Shown(output, "GUI/SettingsDialog/Title"));
+        Assert.Contains("\"Zelená guľa\"", Shown(output, "GUI/PlayerScreen/List/Ball0/BallName", 0));
+        Assert.Contains("\"Green ball\"", Shown(output, "GUI/PlayerScreen/List/Ball0/BallName", 1));
     }
 
     [Fact]
@@ -186,8 +190,9 @@ public class MenuTests
     public void ResetSaveStartsOver()
     {
         string dir = WithSave(d => { d.Coins = 5000; d.PassedLevels.Add(0); d.PurchasedItems.Add(3); });
-        string output = Run(dir, "click GUI/MainMenu/ButtonOptions\nclick GUI/SettingsDialog/ButtonResetSave\nclick GUI/MainMenu/ButtonPlay\nshow GUI/CoinText\nshow GUI/LevelSelect/LevelScrollContainer/LevelIcon_01/Star\n");
+        string output = Run(dir, "click GUI/MainMenu/ButtonOptions\nclick GUI/SettingsDialog/ButtonResetSave\nshow GUI/PlayerScreen/List/Ball3/PriceTag\nclick GUI/MainMenu/ButtonPlay\nshow GUI/CoinText\nshow GUI/LevelSelect/LevelScrollContainer/LevelIcon_01/Star\n");
         Assert.Contains("\"100\"", Shown(output, "GUI/CoinText"));
+        Assert.StartsWith("active", Shown(output, "GUI/PlayerScreen/List/Ball3/PriceTag"));
         Assert.EndsWith("hidden", Shown(output, "GUI/LevelSelect/LevelScrollContainer/LevelIcon_01/Star"));
         Assert.Equal(new[] { 0, 1 }, Load(dir).PurchasedItems);
     }

@@ -14,7 +14,7 @@ public static class Play
 
     public static string NewDir() { return Directory.CreateTempSubdirectory("game-test").FullName; }
 
-    public static string Run(string dir, string commands = "", string cloud = null)
+    public static string Run(string dir, string commands = "", string cloud = null, bool exceptionsExpected = false)
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
         {
@@ -27,7 +27,7 @@ public static class Play
         game.StandardInput.Close();
         string output = game.StandardOutput.ReadToEnd();
         game.WaitForExit();
-        Assert.DoesNotContain("[exception]", output);
+        if (!exceptionsExpected) Assert.DoesNotContain("[exception]", output);
         return output;
     }
 

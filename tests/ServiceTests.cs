@@ -86,5 +86,8 @@ public class ServiceTests
         Assert.Contains(2, Load(second).PurchasedItems);
         Assert.Equal(2, Load(second).PurchasedJumpLevel);
         Assert.Equal(100, Load(second).Coins);
+        string third = NewDir();
+        Run(third, "click GUI/MainMenu/ButtonOptions\nclick GUI/SettingsDialog/ButtonGooglePlay\n", Path.Combine(first, "cloud"));
+        Assert.Contains(2, Load(third).PurchasedItems);
     }
 }

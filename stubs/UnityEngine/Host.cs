@@ -249,7 +249,12 @@ namespace UnityEngine
             routines.RemoveAll(r => r.owner == c);
         }
 
-        internal static void QueueLoad(int index, LoadSceneMode mode) { pendingLoads.Add(new KeyValuePair<int, LoadSceneMode>(index, mode)); }
+        // As Unity does, a scene that is not in the build table is not loaded: the error is logged and the game goes on.
+        internal static void QueueLoad(int index, LoadSceneMode mode, string scene)
+        {
+            if (index < 0 || index >= buildTable.Count) Print("[error] Scene " + scene + " couldn't be loaded because it has not been added to the build settings");
+            else pendingLoads.Add(new KeyValuePair<int, LoadSceneMode>(index, mode));
+        }
 
         internal static int IndexOf(string name) { return buildTable.FindIndex(s => s.Key == name); }
 
@@ -449,9 +454,9 @@ namespace UnityEngine.SceneManagement
     {
         public static Action<Scene, LoadSceneMode> sceneLoaded;
 
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Host.QueueLoad(sceneBuildIndex, mode); }
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Host.QueueLoad(sceneBuildIndex, mode, "with build index " + sceneBuildIndex); }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Host.QueueLoad(Host.IndexOf(sceneName), mode); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Host.QueueLoad(Host.IndexOf(sceneName), mode, "'" + sceneName + "'"); }
 
         public static Scene GetActiveScene() { return new Scene(Host.activeScene.name, Host.activeScene.index); }
     }

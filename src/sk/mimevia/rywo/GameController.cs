@@ -777,7 +777,6 @@ namespace sk.mimevia.rywo
             }
             TimeSpan timeSpan = DateTime.Now.Date.Subtract(PlayerData.LastTimePlayed);
             PlayerData.LastTimePlayed = DateTime.Now.Date;
-            Save(false);
             if (timeSpan.Days != 0)
             {
                 if (timeSpan.Days == 1)
@@ -804,6 +803,7 @@ namespace sk.mimevia.rywo
                     PlayerData.DailyBonusChain = 0;
                 }
             }
+            Save(false);
         }
 
         public void AddDailyCoins()

@@ -32,11 +32,12 @@ namespace sk.mimevia.rywo
 
         private void OnSignedIn(bool success)
         {
-            // GameController.Load calls in while its save file is open, already connected, so
-            // saving happens only on the first connection.
+            // GameController.Load calls in while its save file is open, already connected, so the
+            // cloud save is merged and saved here only on the first connection.
             if (success && !GameController.controller.PlayerData.ConnectedToGooglePlay)
             {
                 GameController.controller.PlayerData.ConnectedToGooglePlay = true;
+                LoadFromCloud();
                 GameController.controller.Save(false);
             }
         }

@@ -332,6 +332,7 @@ public class MenuHandler : MonoBehaviour
     public void DEVEL_ResetSave()
     {
         GameController.controller.InitPlayerData();
+        ShopItemGenerator.ResetPurchase();
         GameController.controller.Save(true);
 
         // Only active tagged icons are found. Icons without a LevelLoader are skipped.

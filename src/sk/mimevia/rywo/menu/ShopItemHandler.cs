@@ -89,6 +89,7 @@ namespace sk.mimevia.rywo.menu
             }
          
             var itemShop = ItemDataHandler.Items.Find(x => x.Id == ShopItemId);
+            ItemNameText.text = Lean.Localization.LeanLocalization.GetTranslationText(itemShop.Name);
 
             if (GameController.controller.ActualItemSelected == ShopItemId)
             {
