@@ -54,14 +54,18 @@ public class LikeButtonAnimation : MonoBehaviour
     }
 
     /// <summary>
-    /// Restarts the cycle only if a shake has already been created.
+    /// After a pause, restarts the cycle only if a shake has already been created; a cycle still waiting
+    /// from before the pause is stopped, so only one runs.
     /// </summary>
     public void ResumeAnimation()
     {
+        if (!paused)
+            return;
         paused = false;
 
         if(tweener != null)
         {
+            StopAllCoroutines();
             StartCoroutine(AnimateLike());
         }
     }

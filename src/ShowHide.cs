@@ -15,6 +15,9 @@ public class ShowHide : MonoBehaviour
     }
     void OnTriggerEnter(Collider other)
     {
+        // A slide-out still running ends first (hidden, back in its spot), so this entry shows it again.
+        if (other.tag == "Player")
+            Object.transform.DOKill(true);
         // The activeSelf check keeps a repeated entry from replaying the sound and shake while the
         // object is already shown.
         if (other.tag == "Player" && !Object.activeSelf)

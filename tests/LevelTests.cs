@@ -160,14 +160,15 @@ public class LevelTests
         string dir = NewDir();
         string output = Run(dir, StartLevel1 + "touch Level/Finish\nclick GUI/LevelFinishedPopup/ButtonShare\nwait 2\nclick GUI/LevelFinishedPopup/ButtonShare\nwait 2\n");
         Assert.True(File.Exists(Path.Combine(dir, "save", "rywo_screenshot.png")));
-        Assert.Equal(2, output.Split("[android] startActivity action=android.content.Intent.ACTION_SEND; type=image/jpeg").Length - 1);
+        Assert.Equal(2, output.Split("[android] startActivity action=android.content.Intent.ACTION_SEND; type=image/png").Length - 1);
     }
 
     [Fact]
     public void LevelObjectsFallMoveShowSpinAndBeat()
     {
         string output = Run(NewDir(), StartLevel1 + "show Level/MovingPanel\nshow Level/Spinner\nshow Level/Beater\ntouch Level/FallingPanel\nwait 1.6\nshow Level/FallingPanel\nwait 0.5\nshow Level/FallingPanel\n" +
-            "show Level/MovingPanel\nshow Level/Spinner\nshow Level/Beater\nwait 2\nshow Level/FallingPanel\ntouch Level/HintTrigger\nshow Level/Hints/Hint\nleave Level/HintTrigger\nwait 0.5\nshow Level/Hints/Hint\n");
+            "show Level/MovingPanel\nshow Level/Spinner\nshow Level/Beater\nwait 2\nshow Level/FallingPanel\ntouch Level/HintTrigger\nshow Level/Hints/Hint\nleave Level/HintTrigger\nwait 0.5\nshow Level/Hints/Hint\n" +
+            "touch Level/HintTrigger\nleave Level/HintTrigger\nwait 0.1\ntouch Level/HintTrigger\nwait 0.5\nshow Level/Hints/Hint\n");
         Assert.Contains("color RGBA(1.000, 0.000, 0.000, 1.000)", Shown(output, "Level/FallingPanel", 0));
         Assert.Contains("at (0.00, -", Shown(output, "Level/FallingPanel", 1));
         Assert.Equal("missing", Shown(output, "Level/FallingPanel"));
@@ -176,5 +177,6 @@ public class LevelTests
         Assert.NotEqual(Shown(output, "Level/Beater", 0), Shown(output, "Level/Beater", 1));
         Assert.StartsWith("active", Shown(output, "Level/Hints/Hint", 0));
         Assert.StartsWith("inactive", Shown(output, "Level/Hints/Hint", 1));
+        Assert.StartsWith("active, text \"Tap to jump\", at (0.00, 0.00, 0.00)", Shown(output, "Level/Hints/Hint"));   // back in before the slide-out ended
     }
 }

@@ -162,6 +162,18 @@ namespace DG.Tweening
                 return e => m.color = new Color(a.r + (to.r - a.r) * e, a.g + (to.g - a.g) * e, a.b + (to.b - a.b) * e, a.a + (to.a - a.a) * e);
             });
 
+        /// <summary>Ends the tweens of this target; complete writes their end values and fires OnComplete first.</summary>
+        public static int DOKill(this Component t, bool complete = false)
+        {
+            List<Tween> killed = DOTween.active.FindAll(x => x.target == (object)t);
+            foreach (Tween tw in killed)
+            {
+                DOTween.active.Remove(tw);
+                if (complete) { tw.Seek(1f); tw.onComplete?.Invoke(); }
+            }
+            return killed.Count;
+        }
+
         /// <summary>Deterministic shake (randomness is not used): a sine wobble of vibrato swings per second, fading out,
         /// around the position it started from; it ends exactly there.</summary>
         public static Tweener DOShakePosition(this Transform t, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f) =>

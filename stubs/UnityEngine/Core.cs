@@ -230,6 +230,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 
+        public void StopAllCoroutines() { Host.routines.RemoveAll(r => r.owner == this); }
+
         public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Timed(this, methodName, Time.time + time)); }
     }
 
