@@ -4,6 +4,7 @@ namespace sk.mimevia.rywo
     {
         MainMenu = 1,
         Game = 2,
-        Loading = 3
+        Loading = 3,
+        FirstLevel = 4
     }
 }

@@ -150,9 +150,9 @@ namespace sk.mimevia.rywo.menu
             }
             else
             {
-                // The second argument offsets TutorialTarget.Rotate by the level ID. For example,
-                // level 2 passes Rotate + 2.
-                LoadingScreenManager.LoadScene((int)sk.mimevia.rywo.Scene.Game, (int)sk.mimevia.rywo.TutorialTarget.Rotate + GameController.controller.ActualLevelId);
+                // The second argument offsets FirstLevel by the level ID. For example,
+                // level 2 passes FirstLevel + 2.
+                LoadingScreenManager.LoadScene((int)sk.mimevia.rywo.Scene.Game, (int)sk.mimevia.rywo.Scene.FirstLevel + GameController.controller.ActualLevelId);
             }
         }
     }

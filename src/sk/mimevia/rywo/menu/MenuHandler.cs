@@ -310,16 +310,16 @@ public class MenuHandler : MonoBehaviour
     public void RestartLevel()
     {
         PlayController.controller.HideAdMobAdd();
-        LoadingScreenManager.LoadScene(2, 4 + GameController.controller.ActualLevelId);
+        LoadingScreenManager.LoadScene((int)sk.mimevia.rywo.Scene.Game, (int)sk.mimevia.rywo.Scene.FirstLevel + GameController.controller.ActualLevelId);
     }
 
     public void NextLevel()
     {
         PlayController.controller.HideAdMobAdd();
         GameController.controller.ActualLevelId = GameController.controller.ActualLevelId + 1;
-        // ActualLevelId is raised first, so the second argument is 4 plus the new id. For example,
-        // id 3 becomes 4 and the argument is 8.
-        LoadingScreenManager.LoadScene(2, 4 + GameController.controller.ActualLevelId);
+        // ActualLevelId is raised first, so the second argument is FirstLevel plus the new id. For
+        // example, id 3 becomes 4 and the argument is 8.
+        LoadingScreenManager.LoadScene((int)sk.mimevia.rywo.Scene.Game, (int)sk.mimevia.rywo.Scene.FirstLevel + GameController.controller.ActualLevelId);
     }
 
     public void RestartLevelWithSave()

@@ -1,7 +1,0 @@
-namespace sk.mimevia.rywo
-{
-    public enum TutorialTarget
-    {
-        Rotate = 4
-    }
-}
