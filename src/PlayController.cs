@@ -97,9 +97,9 @@ public class PlayController : MonoBehaviour {
     }
 
     public void NewGame() {
-        // Status 3 is set here and on level finish, status 4 on death; PlayerDeath ignores repeats
-        // while 4 is set.
-        sk.mimevia.rywo.GameController.controller.GameStatus = 3;
+        // INFO is set here and on level finish, DEATH on death; PlayerDeath ignores repeats
+        // while DEATH is set.
+        sk.mimevia.rywo.GameController.controller.GameStatus = (int)sk.mimevia.rywo.GameController.ENUM_GAME_STATUS.INFO;
         sk.mimevia.rywo.GameController.controller.LevelScore = 0;
         sk.mimevia.rywo.GameController.controller.LevelScorePlayerBonus = 0;
         sk.mimevia.rywo.GameController.controller.LevelScoreSkillBonus = 0;
@@ -143,7 +143,7 @@ public class PlayController : MonoBehaviour {
     public void PlayerDeath() {
         // A second death before the status changes again is ignored, so one death costs at most
         // one life.
-        if (sk.mimevia.rywo.GameController.controller.GameStatus == 4) {
+        if (sk.mimevia.rywo.GameController.controller.GameStatus == (int)sk.mimevia.rywo.GameController.ENUM_GAME_STATUS.DEATH) {
             return;
         }
 
@@ -153,7 +153,7 @@ public class PlayController : MonoBehaviour {
             }
         }
 
-        sk.mimevia.rywo.GameController.controller.GameStatus = 4;
+        sk.mimevia.rywo.GameController.controller.GameStatus = (int)sk.mimevia.rywo.GameController.ENUM_GAME_STATUS.DEATH;
 
         Analytics.CustomEvent("LifeLost", new Dictionary<string, object> {
             { "level", sk.mimevia.rywo.GameController.controller.ActualLevelId },            
@@ -215,7 +215,7 @@ public class PlayController : MonoBehaviour {
             }
         }
 
-        sk.mimevia.rywo.GameController.controller.GameStatus = 3;
+        sk.mimevia.rywo.GameController.controller.GameStatus = (int)sk.mimevia.rywo.GameController.ENUM_GAME_STATUS.INFO;
 
         // Saved data may lack the list, so it is created before the first lookup.
         if (sk.mimevia.rywo.GameController.controller.PlayerData.PassedLevels == null) {

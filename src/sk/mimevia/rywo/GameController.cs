@@ -404,13 +404,13 @@ namespace sk.mimevia.rywo
             {
                 GetInfoDialog().SetActive(false);
             }
-            if (MenuPart == 1)
+            if (MenuPart == (int)ENUM_MENU_PART.SKILL)
             {
             }
-            if (MenuPart == 2)
+            if (MenuPart == (int)ENUM_MENU_PART.PLAYER)
             {
             }
-            if (MenuPart == 3)
+            if (MenuPart == (int)ENUM_MENU_PART.LEVEL)
             {
                 GetButtonPlay().SetActive(false);
                 GetButtonOptions().SetActive(false);
@@ -423,7 +423,7 @@ namespace sk.mimevia.rywo
                 GetButtonLevelSelectBack().GetComponent<MenuHandler>().IsOpen = true;
                 GetContainelLevelSelect().GetComponent<MenuHandler>().IsOpen = true;
             }
-            MenuPart = 0;
+            MenuPart = (int)ENUM_MENU_PART.MAIN;
         }
 
         public void PauseGame()
