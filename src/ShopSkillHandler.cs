@@ -35,19 +35,19 @@ public class ShopSkillHandler : MonoBehaviour {
         // An id outside 0 to 3 leaves this at 0, so the label shows 0 rather than failing.
         int level = 0;
 
-        if (this.ShopItemId == 0) {
+        if (this.ShopItemId == (int)SkillDataHandler.SKILLS.JUMP) {
             level = sk.mimevia.rywo.GameController.controller.PlayerData.PurchasedJumpLevel;
         }
 
-        if (this.ShopItemId == 1) {
+        if (this.ShopItemId == (int)SkillDataHandler.SKILLS.MAGNET) {
             level = sk.mimevia.rywo.GameController.controller.PlayerData.PurchasedMagnetLevel;
         }
 
-        if (this.ShopItemId == 2) {
+        if (this.ShopItemId == (int)SkillDataHandler.SKILLS.BONUS) {
             level = sk.mimevia.rywo.GameController.controller.PlayerData.PurchasedBonusLevel;
         }
 
-        if (this.ShopItemId == 3) {
+        if (this.ShopItemId == (int)SkillDataHandler.SKILLS.LIVES) {
             level = sk.mimevia.rywo.GameController.controller.PlayerData.PurchasedMaxLivesLevel;
         }
 
@@ -96,7 +96,7 @@ public class ShopSkillHandler : MonoBehaviour {
             // skill stay visible.
             HideFields();
 
-            if (this.ShopItemId == 0) {
+            if (this.ShopItemId == (int)SkillDataHandler.SKILLS.JUMP) {
                 sk.mimevia.rywo.GameController.controller.GetDialogSkill().transform.Find("Text_SkillUpdateJump").gameObject.SetActive(true);
                 sk.mimevia.rywo.GameController.controller.GetDialogSkill().transform.Find("BuyButtonJump").gameObject.SetActive(true);
                 // The level being offered is one above the owned level and also indexes Prices;
@@ -104,19 +104,19 @@ public class ShopSkillHandler : MonoBehaviour {
                 level = sk.mimevia.rywo.GameController.controller.PlayerData.PurchasedJumpLevel + 1;
             }
 
-            if (this.ShopItemId == 1) {
+            if (this.ShopItemId == (int)SkillDataHandler.SKILLS.MAGNET) {
                 sk.mimevia.rywo.GameController.controller.GetDialogSkill().transform.Find("Text_SkillUpdateMagnet").gameObject.SetActive(true);
                 sk.mimevia.rywo.GameController.controller.GetDialogSkill().transform.Find("BuyButtonMagnet").gameObject.SetActive(true);
                 level = sk.mimevia.rywo.GameController.controller.PlayerData.PurchasedMagnetLevel + 1;
             }
 
-            if (this.ShopItemId == 2) {
+            if (this.ShopItemId == (int)SkillDataHandler.SKILLS.BONUS) {
                 sk.mimevia.rywo.GameController.controller.GetDialogSkill().transform.Find("Text_SkillUpdateBonus").gameObject.SetActive(true);
                 sk.mimevia.rywo.GameController.controller.GetDialogSkill().transform.Find("BuyButtonBonus").gameObject.SetActive(true);
                 level = sk.mimevia.rywo.GameController.controller.PlayerData.PurchasedBonusLevel + 1;
             }
 
-            if (this.ShopItemId == 3) {
+            if (this.ShopItemId == (int)SkillDataHandler.SKILLS.LIVES) {
                 sk.mimevia.rywo.GameController.controller.GetDialogSkill().transform.Find("Text_SkillUpdateLives").gameObject.SetActive(true);
                 sk.mimevia.rywo.GameController.controller.GetDialogSkill().transform.Find("BuyButtonMaxLives").gameObject.SetActive(true);
                 level = sk.mimevia.rywo.GameController.controller.PlayerData.PurchasedMaxLivesLevel + 1;

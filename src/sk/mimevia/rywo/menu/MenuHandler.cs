@@ -211,20 +211,20 @@ public class MenuHandler : MonoBehaviour
         // The price is taken at the index one above the owned level. Any skillId outside 0 to 3
         // keeps the price at 0, so the branch below still saves and reports the upgrade
         // achievement without raising any level.
-        if (skillId == 0) { priceForUpgrade = SkillDataHandler.Skills[0].Prices[GameController.controller.PlayerData.PurchasedJumpLevel + 1]; };
-        if (skillId == 1) { priceForUpgrade = SkillDataHandler.Skills[1].Prices[GameController.controller.PlayerData.PurchasedMagnetLevel + 1]; };
-        if (skillId == 2) { priceForUpgrade = SkillDataHandler.Skills[2].Prices[GameController.controller.PlayerData.PurchasedBonusLevel + 1]; };
-        if (skillId == 3) { priceForUpgrade = SkillDataHandler.Skills[3].Prices[GameController.controller.PlayerData.PurchasedMaxLivesLevel + 1]; };
+        if (skillId == (int)SkillDataHandler.SKILLS.JUMP) { priceForUpgrade = SkillDataHandler.Skills[0].Prices[GameController.controller.PlayerData.PurchasedJumpLevel + 1]; };
+        if (skillId == (int)SkillDataHandler.SKILLS.MAGNET) { priceForUpgrade = SkillDataHandler.Skills[1].Prices[GameController.controller.PlayerData.PurchasedMagnetLevel + 1]; };
+        if (skillId == (int)SkillDataHandler.SKILLS.BONUS) { priceForUpgrade = SkillDataHandler.Skills[2].Prices[GameController.controller.PlayerData.PurchasedBonusLevel + 1]; };
+        if (skillId == (int)SkillDataHandler.SKILLS.LIVES) { priceForUpgrade = SkillDataHandler.Skills[3].Prices[GameController.controller.PlayerData.PurchasedMaxLivesLevel + 1]; };
 
         if (GameController.controller.PlayerData.Coins >= priceForUpgrade)
         {
 
             GameController.controller.PlayerData.Coins = GameController.controller.PlayerData.Coins - priceForUpgrade;
 
-            if (skillId == 0) { GameController.controller.PlayerData.PurchasedJumpLevel++; };
-            if (skillId == 1) { GameController.controller.PlayerData.PurchasedMagnetLevel++; };
-            if (skillId == 2) { GameController.controller.PlayerData.PurchasedBonusLevel++; };
-            if (skillId == 3) { GameController.controller.PlayerData.PurchasedMaxLivesLevel++; };
+            if (skillId == (int)SkillDataHandler.SKILLS.JUMP) { GameController.controller.PlayerData.PurchasedJumpLevel++; };
+            if (skillId == (int)SkillDataHandler.SKILLS.MAGNET) { GameController.controller.PlayerData.PurchasedMagnetLevel++; };
+            if (skillId == (int)SkillDataHandler.SKILLS.BONUS) { GameController.controller.PlayerData.PurchasedBonusLevel++; };
+            if (skillId == (int)SkillDataHandler.SKILLS.LIVES) { GameController.controller.PlayerData.PurchasedMaxLivesLevel++; };
 
             GameController.controller.Save(true);
             
@@ -246,10 +246,10 @@ public class MenuHandler : MonoBehaviour
 
     private bool IsAllSkillOnMax()
     {
-        if (!IsSkillOnMax(2)) return false;
-        if (!IsSkillOnMax(0)) return false;
-        if (!IsSkillOnMax(3)) return false;
-        if (!IsSkillOnMax(1)) return false;
+        if (!IsSkillOnMax((int)SkillDataHandler.SKILLS.BONUS)) return false;
+        if (!IsSkillOnMax((int)SkillDataHandler.SKILLS.JUMP)) return false;
+        if (!IsSkillOnMax((int)SkillDataHandler.SKILLS.LIVES)) return false;
+        if (!IsSkillOnMax((int)SkillDataHandler.SKILLS.MAGNET)) return false;
 
         return true;
     }
@@ -258,10 +258,10 @@ public class MenuHandler : MonoBehaviour
     {
         int nextLvl = 0;
 
-        if (skillId == 3) { nextLvl = GameController.controller.PlayerData.PurchasedMaxLivesLevel + 1; }
-        if (skillId == 2) { nextLvl = GameController.controller.PlayerData.PurchasedBonusLevel + 1; }
-        if (skillId == 0) { nextLvl = GameController.controller.PlayerData.PurchasedJumpLevel + 1; }
-        if (skillId == 1) { nextLvl = GameController.controller.PlayerData.PurchasedMagnetLevel + 1; }
+        if (skillId == (int)SkillDataHandler.SKILLS.LIVES) { nextLvl = GameController.controller.PlayerData.PurchasedMaxLivesLevel + 1; }
+        if (skillId == (int)SkillDataHandler.SKILLS.BONUS) { nextLvl = GameController.controller.PlayerData.PurchasedBonusLevel + 1; }
+        if (skillId == (int)SkillDataHandler.SKILLS.JUMP) { nextLvl = GameController.controller.PlayerData.PurchasedJumpLevel + 1; }
+        if (skillId == (int)SkillDataHandler.SKILLS.MAGNET) { nextLvl = GameController.controller.PlayerData.PurchasedMagnetLevel + 1; }
 
         SkillData sd = SkillDataHandler.Skills.Find(x => x.Id == skillId);
 
