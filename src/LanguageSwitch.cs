@@ -57,12 +57,7 @@ public class LanguageSwitch : MonoBehaviour
         // gives 1000 / 200 = 5.
         if (scrollValue > 900)
         {
-            float logt = 200f;
-            float nowPosition = scrollValue;
-
-            float toReturn = nowPosition / logt;
-
-            itemsScrollBar.GetComponent<UnityEngine.UI.Scrollbar>().value = toReturn;
+            itemsScrollBar.GetComponent<UnityEngine.UI.Scrollbar>().value = scrollValue / 200f;
         }
     }
 }

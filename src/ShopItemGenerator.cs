@@ -55,7 +55,7 @@ public class ShopItemGenerator : MonoBehaviour {
 			// The step is rounded to a whole number, so a 100 height with 1.5 gives exactly 150.
 			startPosition += System.Convert.ToInt16(size * ItemSizeMultiplicant);
 
-			((TextMeshProUGUI)obj.transform.Find ("BallName").gameObject.GetComponent<TextMeshProUGUI> ()).text = Lean.Localization.LeanLocalization.GetTranslationText(item.Name);
+			obj.transform.Find ("BallName").gameObject.GetComponent<TextMeshProUGUI> ().text = Lean.Localization.LeanLocalization.GetTranslationText(item.Name);
 			// ImageId must be a valid index into Images.
 			obj.transform.Find ("Mask").gameObject.transform.Find ("BallImage").GetComponent<Image>().sprite = Images[item.ImageId];
 			var itemHandler = obj.GetComponent<ShopItemHandler> ();

@@ -700,23 +700,23 @@ namespace sk.mimevia.rywo
         {
             if (PlayerData.PurchasedBonusLevel == 1)
             {
-                return Convert.ToInt32(Math.Ceiling((double)((float)value * 0.1f)));
+                return Convert.ToInt32(Math.Ceiling(value * 0.1f));
             }
             if (PlayerData.PurchasedBonusLevel == 2)
             {
-                return Convert.ToInt32(Math.Ceiling((double)((float)value * 0.2f)));
+                return Convert.ToInt32(Math.Ceiling(value * 0.2f));
             }
             if (PlayerData.PurchasedBonusLevel == 3)
             {
-                return Convert.ToInt32(Math.Ceiling((double)((float)value * 0.3f)));
+                return Convert.ToInt32(Math.Ceiling(value * 0.3f));
             }
             if (PlayerData.PurchasedBonusLevel == 4)
             {
-                return Convert.ToInt32(Math.Ceiling((double)((float)value * 0.4f)));
+                return Convert.ToInt32(Math.Ceiling(value * 0.4f));
             }
             if (PlayerData.PurchasedBonusLevel == 5)
             {
-                return Convert.ToInt32(Math.Ceiling((double)((float)value * 0.5f)));
+                return Convert.ToInt32(Math.Ceiling(value * 0.5f));
             }
             return 0;
         }
@@ -724,8 +724,7 @@ namespace sk.mimevia.rywo
         internal int GetPlayerBonus(int score)
         {
             ItemData itemData = ItemDataHandler.Items.Find((ItemData x) => x.Id == controller.ActualItemSelected);
-            float b = itemData.PlusCoins;
-            return Convert.ToInt32(Math.Ceiling((double)((float)score * (b - 1f))));
+            return Convert.ToInt32(Math.Ceiling(score * (itemData.PlusCoins - 1f)));
         }
 
         internal int GetMaxLives()
