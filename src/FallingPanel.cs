@@ -19,12 +19,12 @@ public class FallingPanel : MonoBehaviour
         if (collision.collider.tag == "Player" && !_isFalling)
         {
             _isFalling = true;
-            MeshRenderer component = GetComponent<MeshRenderer>();
-            component.material.DOColor(new Color(1f, 0f, 0f), 1.5f).OnComplete(ReadyToFall);
+            MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
+            meshRenderer.material.DOColor(new Color(1f, 0f, 0f), 1.5f).OnComplete(ReadyToFall);
             base.transform.DOShakePosition(1.5f, 0.1f, 15, 10f);
-            if (component.materials.Length > 1)
+            if (meshRenderer.materials.Length > 1)
             {
-                component.materials[1].DOColor(new Color(1f, 0f, 0f), 1.5f);
+                meshRenderer.materials[1].DOColor(new Color(1f, 0f, 0f), 1.5f);
             }
         }
     }

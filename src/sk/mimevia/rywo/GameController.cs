@@ -133,10 +133,10 @@ namespace sk.mimevia.rywo
 
         public void InitProducts()
         {
-            Purchaser component = GetDialogCoins().transform.Find("ShopItems").GetComponent<Purchaser>();
-            GetDialogCoins().transform.Find("ShopItems/ScrollHorizontal/List/Item_2000/ButtonBuy/Text").GetComponent<TMPro.TextMeshProUGUI>().text = component.GetProductPrice(Purchaser.PRODUCT_COINT_SMALL);
-            GetDialogCoins().transform.Find("ShopItems/ScrollHorizontal/List/Item_10000/ButtonBuy/Text").GetComponent<TMPro.TextMeshProUGUI>().text = component.GetProductPrice(Purchaser.PRODUCT_COINT_MEDIUM);
-            GetDialogCoins().transform.Find("ShopItems/ScrollHorizontal/List/Item_100000/ButtonBuy/Text").GetComponent<TMPro.TextMeshProUGUI>().text = component.GetProductPrice(Purchaser.PRODUCT_COINT_BIG);
+            Purchaser purchaser = GetDialogCoins().transform.Find("ShopItems").GetComponent<Purchaser>();
+            GetDialogCoins().transform.Find("ShopItems/ScrollHorizontal/List/Item_2000/ButtonBuy/Text").GetComponent<TMPro.TextMeshProUGUI>().text = purchaser.GetProductPrice(Purchaser.PRODUCT_COINT_SMALL);
+            GetDialogCoins().transform.Find("ShopItems/ScrollHorizontal/List/Item_10000/ButtonBuy/Text").GetComponent<TMPro.TextMeshProUGUI>().text = purchaser.GetProductPrice(Purchaser.PRODUCT_COINT_MEDIUM);
+            GetDialogCoins().transform.Find("ShopItems/ScrollHorizontal/List/Item_100000/ButtonBuy/Text").GetComponent<TMPro.TextMeshProUGUI>().text = purchaser.GetProductPrice(Purchaser.PRODUCT_COINT_BIG);
         }
 
         private void Start()
@@ -163,13 +163,13 @@ namespace sk.mimevia.rywo
 
         private GameObject GetFromParent(string parentName, string objectName)
         {
-            GameObject gameObject = GameObject.Find(parentName);
-            UnityEngine.Transform[] componentsInChildren = gameObject.GetComponentsInChildren<UnityEngine.Transform>(true);
-            foreach (UnityEngine.Transform transform in componentsInChildren)
+            GameObject parent = GameObject.Find(parentName);
+            UnityEngine.Transform[] componentsInChildren = parent.GetComponentsInChildren<UnityEngine.Transform>(true);
+            foreach (UnityEngine.Transform child in componentsInChildren)
             {
-                if (transform.name == objectName)
+                if (child.name == objectName)
                 {
-                    return transform.gameObject;
+                    return child.gameObject;
                 }
             }
             return null;
@@ -443,24 +443,24 @@ namespace sk.mimevia.rywo
 
         public void ShowInfo(string message)
         {
-            GameObject gameObject = GetInfoDialog();
-            gameObject.transform.Find("Text_Info").gameObject.SetActive(true);
-            gameObject.transform.Find("Title_Info").gameObject.SetActive(true);
-            gameObject.transform.Find("Title_Error").gameObject.SetActive(false);
-            gameObject.transform.Find("Text_Error").gameObject.SetActive(false);
-            gameObject.transform.Find("Text_Info").GetComponent<Text>().text = message;
-            gameObject.GetComponent<MenuHandler>().IsOpen = true;
+            GameObject infoDialog = GetInfoDialog();
+            infoDialog.transform.Find("Text_Info").gameObject.SetActive(true);
+            infoDialog.transform.Find("Title_Info").gameObject.SetActive(true);
+            infoDialog.transform.Find("Title_Error").gameObject.SetActive(false);
+            infoDialog.transform.Find("Text_Error").gameObject.SetActive(false);
+            infoDialog.transform.Find("Text_Info").GetComponent<Text>().text = message;
+            infoDialog.GetComponent<MenuHandler>().IsOpen = true;
         }
 
         public void ShowError(string message)
         {
-            GameObject gameObject = GetInfoDialog();
-            gameObject.transform.Find("Text_Info").gameObject.SetActive(false);
-            gameObject.transform.Find("Title_Info").gameObject.SetActive(false);
-            gameObject.transform.Find("Title_Error").gameObject.SetActive(true);
-            gameObject.transform.Find("Text_Error").gameObject.SetActive(true);
-            gameObject.transform.Find("Text_Error").GetComponent<Text>().text = message;
-            gameObject.GetComponent<MenuHandler>().IsOpen = true;
+            GameObject infoDialog = GetInfoDialog();
+            infoDialog.transform.Find("Text_Info").gameObject.SetActive(false);
+            infoDialog.transform.Find("Title_Info").gameObject.SetActive(false);
+            infoDialog.transform.Find("Title_Error").gameObject.SetActive(true);
+            infoDialog.transform.Find("Text_Error").gameObject.SetActive(true);
+            infoDialog.transform.Find("Text_Error").GetComponent<Text>().text = message;
+            infoDialog.GetComponent<MenuHandler>().IsOpen = true;
         }
 
         public void Save(bool toCloud = false)
@@ -824,7 +824,7 @@ namespace sk.mimevia.rywo
 
         public int GetDailyBonusValue()
         {
-            int[] array = new int[7]
+            int[] dailyBonuses = new int[7]
             {
             50,
             200,
@@ -836,7 +836,7 @@ namespace sk.mimevia.rywo
             };
             if (PlayerData.DailyBonusChain > 0 && PlayerData.DailyBonusChain <= 7)
             {
-                return array[PlayerData.DailyBonusChain - 1];
+                return dailyBonuses[PlayerData.DailyBonusChain - 1];
             }
             return 0;
         }

@@ -168,14 +168,14 @@ public class MenuHandler : MonoBehaviour
 
             // The icon name is one above ActualLevelId, padded to two digits. For example, id 4
             // gives "LevelIcon_05" and id 12 gives "LevelIcon_13".
-            string reversedLevelId = (GameController.controller.ActualLevelId + 1).ToString();
+            string levelNumber = (GameController.controller.ActualLevelId + 1).ToString();
 
-            if (reversedLevelId.Length == 1)
+            if (levelNumber.Length == 1)
             {
-                reversedLevelId = "0" + reversedLevelId;
+                levelNumber = "0" + levelNumber;
             }
 
-            GameObject levelIcon = GameObject.Find("LevelIcon_" + reversedLevelId);
+            GameObject levelIcon = GameObject.Find("LevelIcon_" + levelNumber);
             levelIcon.GetComponent<LevelLoader>().RefreshLevelIcon();
         }
         else
