@@ -10,6 +10,6 @@ public class BeatingObject : MonoBehaviour
 
     private void Beat()
     {
-        base.transform.DOShakeScale(1.5f, 1f, 10, 90f, true).SetEase(Ease.Flash).OnComplete(Beat);
+        transform.DOShakeScale(1.5f, 1f, 10, 90f, true).SetEase(Ease.Flash).OnComplete(Beat);
     }
 }

@@ -21,7 +21,7 @@ public class FallingPanel : MonoBehaviour
             _isFalling = true;
             MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
             meshRenderer.material.DOColor(new Color(1f, 0f, 0f), 1.5f).OnComplete(ReadyToFall);
-            base.transform.DOShakePosition(1.5f, 0.1f, 15, 10f);
+            transform.DOShakePosition(1.5f, 0.1f, 15, 10f);
             if (meshRenderer.materials.Length > 1)
             {
                 meshRenderer.materials[1].DOColor(new Color(1f, 0f, 0f), 1.5f);
@@ -31,8 +31,8 @@ public class FallingPanel : MonoBehaviour
 
     private void ReadyToFall()
     {
-        base.gameObject.AddComponent<Rigidbody>();
-        base.gameObject.GetComponent<MeshCollider>().enabled = false;
-        Object.Destroy(base.gameObject, 1.5f);
+        gameObject.AddComponent<Rigidbody>();
+        gameObject.GetComponent<MeshCollider>().enabled = false;
+        Destroy(gameObject, 1.5f);
     }
 }

@@ -112,12 +112,12 @@ namespace sk.mimevia.rywo
         {
             if (controller == null)
             {
-                UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+                DontDestroyOnLoad(gameObject);
                 controller = this;
             }
             else
             {
-                UnityEngine.Object.Destroy(base.gameObject);
+                Destroy(gameObject);
             }
             ActualItemSelected = 0;
             Application.targetFrameRate = 60;
